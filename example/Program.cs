@@ -1,6 +1,5 @@
-// The host's part, which Valheim and BepInEx play in the game: a small world built with the
-// stand-ins of stubs/, the plugins loaded as the mod loader does, frames played, and what the
-// cookbook shows printed after each step.
+// The host's part, which Valheim and BepInEx play in the game: a small world built with the stand-ins of
+// stubs/, the plugins loaded as the mod loader does, frames played, and what the cookbook shows printed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,8 +31,8 @@ foreach (string group in new[] { "GroupStation", "GroupNone", "GroupType" })
 }
 Game.Window.GetComponentsInChildren<Toggle>(true)[0].isOn = true;
 Show("5. Show undiscovered");
-Console.WriteLine("\n== 6. Hovering the icon of Queens jam, then of its first ingredient\n  " + Game.Hover("Queens jam", 0).Replace("\n", "\n  ")
-  + "\n  --\n  " + Game.Hover("Queens jam", 1).Replace("\n", "\n  "));
+Console.WriteLine("\n== 6. Hovering the icon of Yggdrasil porridge, then of the first ingredient of Bread\n  " + Game.Hover("Yggdrasil porridge", 0).Replace("\n", "\n  ")
+  + "\n  --\n  " + Game.Hover("Bread", 1).Replace("\n", "\n  "));
 Console.WriteLine("\n== 7. Two wheel notches down, one up: the list's offset each frame");
 foreach (float wheel in new[] { -0.1f, -0.1f, 0.1f })
 {
@@ -41,10 +40,10 @@ foreach (float wheel in new[] { -0.1f, -0.1f, 0.1f })
   for (int i = 0; i < 20; i++) { Game.Frame(1, KeyCode.None, i == 0 ? wheel : 0f); offsets.Add(Game.Offset.ToString("0")); }
   Console.WriteLine("  notch " + wheel + ": " + string.Join(" ", offsets));
 }
-player.m_knownMaterial.Add("$item_bread");
+player.m_knownMaterial.Add("$item_porridge");
 Game.Click("X");
 Game.Frame(1, KeyCode.K);
-Show("8. Bread discovered; closed with X and opened again");
+Show("8. Yggdrasil porridge discovered; closed with X and opened again");
 Game.Gui.Hide();
 Game.Frame();
 Show("9. The inventory closes");
@@ -115,7 +114,7 @@ public static class Game
     }
 
     Player player = Player.m_localPlayer = new GameObject("Player").AddComponent<Player>();
-    player.m_knownMaterial.UnionWith(new[] { "$item_raspberry", "$item_mushroom", "$item_cookedmeat" });
+    player.m_knownMaterial.UnionWith(new[] { "$item_raspberry", "$item_mushroom", "$item_cookedmeat", "$item_bread" });
     player.m_knownRecipes.UnionWith(new[] { "$item_queensjam", "$item_sauce" });
     player.m_skills[Skills.SkillType.Cooking] = 50f;
 
@@ -178,8 +177,8 @@ public static class Game
   public static string Hover(string food, int icon)
   {
     Transform row = Rows().First(r => Plain(r.GetComponentsInChildren<TMP_Text>(true)[0].text).StartsWith(food));
-    Transform target = Enumerable.Range(0, row.childCount).Select(row.GetChild).Where(c => c.GetComponent<UITooltip>() != null).ElementAt(icon);
-    foreach (IPointerEnterHandler handler in target.gameObject.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(new PointerEventData());
+    foreach (IPointerEnterHandler handler in row.GetComponentsInChildren<UITooltip>(true)[icon].gameObject.GetComponents<IPointerEnterHandler>())
+      handler.OnPointerEnter(new PointerEventData());
     return UITooltip.Current;
   }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
     readonly List<Component> _components = new List<Component>();
     public GameObject(string name, params Type[] components) { this.name = name; Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform()); }
     public Transform transform => (Transform)_components[0];
-    public GameObject gameObject => this;
     Component Attach(Component c) { c.gameObject = this; _components.Add(c); return c; }
     public T AddComponent<T>() where T : Component, new() { T c = (T)Attach(new T()); c.Call("Awake"); return c; }
     public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();

@@ -50,8 +50,9 @@ public class CookbookTests
     Assert.Contains("Queens jam | 14 +2 | 44 +7 | - | 58 +9 | 20m | 2 +0.3 | Cauldron x4 | [8x Raspberries] | 8 | [6x Blueberries] | 6", screen);
     Assert.Contains("Cooked meat | 30 +5 | 10 +2 | - | 40 +6 | 20m | 2 +0.3 | Cooking station | [1x Raw meat]", screen);
     Assert.Contains("Raspberries | 7 +1 | 20 +3 | - | 27 +4 | 10m | 1 +0.2 | found in the world", screen);
-    Assert.Equal(new[] { "Cooked meat", "Minced meat sauce", "Queens jam", "Raspberries", "Mushroom" }, Names());
-    Assert.StartsWith("Discovered 5 of 8 foods.", screen.Last());
+    Assert.Contains("Bread | 23 +3 | 70 +11 | - | 93 +14 | 25m | 2 +0.3 | Stone oven | [1x Bread dough, Made at Cauldron] | = | [10x Barley flour] | 10", screen);
+    Assert.Equal(new[] { "Cooked meat", "Minced meat sauce", "Bread", "Queens jam", "Raspberries", "Mushroom" }, Names());
+    Assert.StartsWith("Discovered 6 of 8 foods.", screen.Last());
   }
 
   [Fact]
@@ -60,11 +61,11 @@ public class CookbookTests
     Open();
     Game.Click("GroupNone");
     Game.Click("ColHealth");
-    Assert.Equal(new[] { "Minced meat sauce", "Cooked meat", "Mushroom", "Queens jam", "Raspberries" }, Names());
+    Assert.Equal(new[] { "Minced meat sauce", "Cooked meat", "Bread", "Mushroom", "Queens jam", "Raspberries" }, Names());
     Game.Click("ColHealth");
-    Assert.Equal(new[] { "Raspberries", "Queens jam", "Mushroom", "Cooked meat", "Minced meat sauce" }, Names());
+    Assert.Equal(new[] { "Raspberries", "Queens jam", "Mushroom", "Bread", "Cooked meat", "Minced meat sauce" }, Names());
     Game.Click("ColMade at");
-    Assert.Equal(new[] { "Mushroom", "Raspberries", "Minced meat sauce", "Queens jam", "Cooked meat" }, Names());
+    Assert.Equal(new[] { "Mushroom", "Raspberries", "Minced meat sauce", "Queens jam", "Cooked meat", "Bread" }, Names());
   }
 
   [Fact]
@@ -72,9 +73,9 @@ public class CookbookTests
   {
     Open();
     string Headers() => string.Join(", ", Game.Screen().SkipLast(1).Where(l => !l.Contains(" | ")));
-    Assert.Equal("Health  (2), Stamina  (2), Balanced  (1)", Headers());
+    Assert.Equal("Health  (2), Stamina  (3), Balanced  (1)", Headers());
     Game.Click("GroupStation");
-    Assert.Equal("Cauldron  (2), Cooking station  (1), Gathered  (2)", Headers());
+    Assert.Equal("Cauldron  (2), Cooking station  (1), Stone oven  (1), Gathered  (2)", Headers());
     Game.Click("GroupNone");
     Assert.Equal("", Headers());
   }
@@ -84,7 +85,7 @@ public class CookbookTests
   {
     Open();
     ShowUndiscovered();
-    Assert.Equal(new[] { "Blueberries (not found yet)", "Bread (not found yet)", "Yggdrasil porridge (not found yet)" },
+    Assert.Equal(new[] { "Blueberries (not found yet)", "Yggdrasil porridge (not found yet)" },
       Names().Where(n => n.Contains("not found")));
     Assert.True(Plugin.ShowUndiscovered.Value);
   }
@@ -105,12 +106,12 @@ public class CookbookTests
   {
     Player player = Open();
     ShowUndiscovered();
-    Assert.StartsWith("Bread\n<color=#9a948a>Not found yet.</color>\nFound or made in Valheim.\nHealth: 23", Game.Hover("Bread", 0));
+    Assert.StartsWith("Yggdrasil porridge\n<color=#9a948a>Not found yet.</color>\nFound or made in Valheim.\nHealth: 27", Game.Hover("Yggdrasil porridge", 0));
     Assert.Equal("Bread dough\n1x Bread dough\nMade at Cauldron", Game.Hover("Bread", 1));
-    player.m_knownMaterial.Add("$item_bread");
+    player.m_knownMaterial.Add("$item_porridge");
     Game.Click("X");
     Game.Frame(1, KeyCode.K);
-    Assert.StartsWith("Bread\nFound or made in Valheim.", Game.Hover("Bread", 0));
+    Assert.StartsWith("Yggdrasil porridge\nFound or made in Valheim.", Game.Hover("Yggdrasil porridge", 0));
   }
 
   [Fact]
@@ -124,7 +125,7 @@ public class CookbookTests
     Assert.Equal(3 * 44f, Game.Offset);
     Game.Frame(1, KeyCode.None, -0.1f);
     Game.Frame(30);
-    Assert.Equal(8 * 44f + 4 * 40f + 6f - 306f, Game.Offset);
+    Assert.Equal(8 * 44f + 4 * 40f + 6f - 306f, Game.Offset); // the end
     Game.Frame(1, KeyCode.None, 0.1f);
     Game.Frame(1, KeyCode.None, 0.1f);
     Game.Frame(30);
@@ -136,10 +137,10 @@ public class CookbookTests
   {
     Player player = Open();
     Game.Frame(1, KeyCode.K);
-    player.m_knownMaterial.Add("$item_bread");
+    player.m_knownMaterial.Add("$item_porridge");
     Game.Frame(1, KeyCode.K);
-    Assert.Contains("Bread", Names());
-    Assert.StartsWith("Discovered 6 of 8 foods.", Game.Screen().Last());
+    Assert.Contains("Yggdrasil porridge", Names());
+    Assert.StartsWith("Discovered 7 of 8 foods.", Game.Screen().Last());
   }
 
   [Fact]
